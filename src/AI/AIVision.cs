@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+
+
+    namespace AI
+{
+    /// <summary>
+    /// Tracks whether the single assigned player is visible, using a separate ray length per side
+    /// of the enemy.
+    /// </summary>
+    [RequireComponent(typeof(AICharacter))]
+    public class AIVision : MonoBehaviour
+    {
+        public enum Side
+        {
+            Front,
+            Back,
+            Left,
+            Right
+        }
+
+        [SerializeField] private float defaultForwardVision;
+        [SerializeField] private float defaultSidewardVision;
+        [SerializeField] private float defaultBackwardVision;
+        /// <summary>
+        /// At 1 the combat ranges equal the defaults; at 3 a default range of 10 becomes 30.
+        /// </summary>
+        [Range(1f, 10f)]
+        [SerializeField] private float combatVisionMultiplier;
+        [SerializeField] private Transform visionPoint;
+        [SerializeField] private PlayerCharacter player;
+
+        /// <summary>
+        /// These stay at zero until ApplyCombatVision or ResetCombatVision is called, so Raycast
+        /// gets zero length before then.
+        /// </summary>
+        private float forwardVisionRange;
+        private float sidewardVisionRange;
+        private float backwardVisionRange;
+
+        private List<Character> objectsInVisionRange;
+        public IReadOnlyList<Character> VisibleObjects => objectsInVisionRange;
+
+        private List<Character> closestObjects;
+
+        private LayerMask layerMask;
+
+        public event UnityAction<Character> ObjectDetected;
+        public event UnityAction<Character> ObjectLost;
+        public event UnityAction<Vector3> AttackerPositionDetected;
+
+        private void Start()
+        {
+            objectsInVisionRange = new List<Character>();
+            closestObjects = new List<Character> { player };
+            // Rays hit only colliders on the NonCombat layer; other layers neither block nor
+            // register.
+            layerMask = (1 << LayerMask.NameToLayer("NonCombat"));
+        }
+
+        private void FixedUpdate()
+        {
+            
+            // Runs every physics step; a miss raises ObjectLost again on each step, even when the
+            // player was not in the list.
+            if (CastRay(player.transform, out RaycastHit hitInfo))
+                TryAddVisibleObject(hitInfo);
+            else
+                RemoveUnvisibleObject();
+        }
+
+        public void ApplyCombatVision()
+        {
+            forwardVisionRange = defaultForwardVision * combatVisionMultiplier;
+            sidewardVisionRange = defaultSidewardVision * combatVisionMultiplier;
+            backwardVisionRange = defaultBackwardVision * combatVisionMultiplier;
+        }
+
+        public void ResetCombatVision()
+        {
+            forwardVisionRange = defaultForwardVision;
+            sidewardVisionRange = defaultSidewardVision;
+            backwardVisionRange = defaultBackwardVision;
+        }
+
+        /// <summary>
+        /// Compares directions flattened to the horizontal plane, so height difference does not
+        /// change the side.
+        /// </summary>
+        public Side GetSideRelativeToAI(Vector3 targetPosition)
+        {
+            targetPosition = new Vector3(targetPosition.x, 0, targetPosition.z);
+            Vector3 targetDirection = (targetPosition) - (new Vector3(visionPoint.transform.position.x, 0, visionPoint.transform.position.z));
+
+            // Checks run in the order Front, Back, Left, each within 45 degrees; anything else,
+            // including exactly 45 degrees, falls to Right.
+            if (Vector3.Angle(transform.rotation * Vector3.forward, targetDirection) < 45f)
+                return Side.Front;
+            if (Vector3.Angle(transform.rotation * Vector3.back, targetDirection) < 45f)
+                return Side.Back;
+            if (Vector3.Angle(transform.rotation * Vector3.left, targetDirection) < 45f)
+                return Side.Left;
+
+            return Side.Right;
+        }
+
+        private void TryAddVisibleObject(RaycastHit hitInfo)
+        {
+            // Only a PlayerCharacter on the hit collider counts; any other NonCombat collider in
+            // the way blocks detection.
+            if (hitInfo.collider.TryGetComponent(out PlayerCharacter character))
+            {
+                // The list is checked first so ObjectDetected fires once per entry, not on every
+                // step.
+                foreach (var item in VisibleObjects)
+                    if (item == character)
+                        return;
+
+                objectsInVisionRange.Add(character);
+                ObjectDetected?.Invoke(character);
+            }
+        }
+
+        private void RemoveUnvisibleObject()
+        {
+            objectsInVisionRange.Remove(player);
+            ObjectLost?.Invoke(player);
+        }
+
+        private bool CastRay(Transform target, out RaycastHit hitInfo)
+        {
+            var side = GetSideRelativeToAI(target.transform.position);
+            // Aims half a unit above the player's pivot, for example a pivot at height 0 gives an
+            // aim point at 0.5.
+            var direction = Vector3.Normalize(new Vector3(player.transform.position.x, player.transform.position.y + 0.5f, player.transform.position.z) - visionPoint.transform.position);
+
+            if (side == Side.Front)
+                return Physics.Raycast(visionPoint.position, direction, out hitInfo, forwardVisionRange, layerMask);
+            if (side == Side.Back)
+                return Physics.Raycast(visionPoint.position, direction, out hitInfo, backwardVisionRange, layerMask);
+
+            // Left and Right share the sideward range.
+            return Physics.Raycast(visionPoint.position, direction, out hitInfo, sidewardVisionRange, layerMask);
+        }
+
+        private void GetClosestObjects()
+        {
+        }
+    }
+}
