@@ -9,17 +9,21 @@ using UnityEngine.Events;
     /// Tracks whether the single assigned player is visible, using a separate ray length per side
     /// of the enemy.
     /// </summary>
+    /// <summary>
+    /// The side of the enemy a position lies on, or none when it lies beyond that side's range.
+    /// </summary>
+    public enum VisionArea
+    {
+        Front,
+        Back,
+        Left,
+        Right,
+        none
+    }
+
     [RequireComponent(typeof(AICharacter))]
     public class AIVision : MonoBehaviour
     {
-        public enum Side
-        {
-            Front,
-            Back,
-            Left,
-            Right
-        }
-
         [SerializeField] private float defaultForwardVision;
         [SerializeField] private float defaultSidewardVision;
         [SerializeField] private float defaultBackwardVision;
@@ -86,23 +90,29 @@ using UnityEngine.Events;
 
         /// <summary>
         /// Compares directions flattened to the horizontal plane, so height difference does not
-        /// change the side.
+        /// change the side. A position farther from the vision point than the current range of its
+        /// side is in none.
         /// </summary>
-        public Side GetSideRelativeToAI(Vector3 targetPosition)
+        public VisionArea GetSideRelativeToAI(Vector3 targetPosition)
         {
             targetPosition = new Vector3(targetPosition.x, 0, targetPosition.z);
             Vector3 targetDirection = (targetPosition) - (new Vector3(visionPoint.transform.position.x, 0, visionPoint.transform.position.z));
 
             // Checks run in the order Front, Back, Left, each within 45 degrees; anything else,
-            // including exactly 45 degrees, falls to Right.
+            // including exactly 45 degrees, is Right. Left and Right share the sideward range.
             if (Vector3.Angle(transform.rotation * Vector3.forward, targetDirection) < 45f)
-                return Side.Front;
+                return WithinRange(VisionArea.Front, forwardVisionRange, targetDirection);
             if (Vector3.Angle(transform.rotation * Vector3.back, targetDirection) < 45f)
-                return Side.Back;
+                return WithinRange(VisionArea.Back, backwardVisionRange, targetDirection);
             if (Vector3.Angle(transform.rotation * Vector3.left, targetDirection) < 45f)
-                return Side.Left;
+                return WithinRange(VisionArea.Left, sidewardVisionRange, targetDirection);
 
-            return Side.Right;
+            return WithinRange(VisionArea.Right, sidewardVisionRange, targetDirection);
+        }
+
+        private VisionArea WithinRange(VisionArea side, float range, Vector3 targetDirection)
+        {
+            return targetDirection.magnitude > range ? VisionArea.none : side;
         }
 
         private void TryAddVisibleObject(RaycastHit hitInfo)
@@ -131,13 +141,19 @@ using UnityEngine.Events;
         private bool CastRay(Transform target, out RaycastHit hitInfo)
         {
             var side = GetSideRelativeToAI(target.transform.position);
+            // A player beyond the range of its side is not seen, and no ray is cast.
+            if (side == VisionArea.none)
+            {
+                hitInfo = default;
+                return false;
+            }
             // Aims half a unit above the player's pivot, for example a pivot at height 0 gives an
             // aim point at 0.5.
             var direction = Vector3.Normalize(new Vector3(player.transform.position.x, player.transform.position.y + 0.5f, player.transform.position.z) - visionPoint.transform.position);
 
-            if (side == Side.Front)
+            if (side == VisionArea.Front)
                 return Physics.Raycast(visionPoint.position, direction, out hitInfo, forwardVisionRange, layerMask);
-            if (side == Side.Back)
+            if (side == VisionArea.Back)
                 return Physics.Raycast(visionPoint.position, direction, out hitInfo, backwardVisionRange, layerMask);
 
             // Left and Right share the sideward range.
