@@ -6,18 +6,37 @@ using Xunit;
 
 public class WeaponTests
 {
+    public static GameObject BulletPrefab()
+    {
+        var prefab = EngineHost.CreatePrefab("Bullet");
+        prefab.layer = LayerMask.NameToLayer("Ignore Raycast");
+        var collider = prefab.AddComponent<BoxCollider>();
+        collider.isTrigger = true;
+        collider.size = new Vector3(0.1f, 0.1f, 0.5f);
+        collider.center = new Vector3(0, 0, 0.25f);
+        EngineHost.Load(prefab.AddComponent<Bullet>(), ("rigidbody", prefab.AddComponent<Rigidbody>()), ("collider", collider),
+            ("speed", 20f), ("layerMask", (LayerMask)1), ("hitDecalPrefab", EngineHost.CreatePrefab("Decal")));
+        return prefab;
+    }
+
+    public static Weapon Weapon(Vector3 aimPoint)
+    {
+        var data = EngineHost.Load(ScriptableObject.CreateInstance<WeaponData>(), ("MagazineCapacity", 3), ("ReloadingDuration", 1f), ("AttackRate", 10f), ("Damage", 10f));
+        var weaponObject = new GameObject("Weapon");
+        var weapon = EngineHost.Load(weaponObject.AddComponent<Weapon>(), ("bulletPrefab", BulletPrefab()), ("shootingPoint", weaponObject.transform),
+            ("shellParticles", weaponObject.AddComponent<ParticleSystem>()), ("flashParticles", weaponObject.AddComponent<ParticleSystem>()),
+            ("smokeParticles", weaponObject.AddComponent<ParticleSystem>()));
+        var aim = new GameObject("Aim");
+        aim.transform.position = aimPoint;
+        weapon.Init(data, aim.transform);
+        return weapon;
+    }
+
     [Fact]
     public void WeaponFiresCountsDownItsMagazineAndIsFullAgainAfterTheReloadingTime()
     {
         EngineHost.Reset();
-        var bulletPrefab = EngineHost.CreatePrefab("Bullet");
-        EngineHost.Load(bulletPrefab.AddComponent<Bullet>(), ("rigidbody", bulletPrefab.AddComponent<Rigidbody>()), ("collider", bulletPrefab.AddComponent<BoxCollider>()));
-        var data = EngineHost.Load(ScriptableObject.CreateInstance<WeaponData>(), ("MagazineCapacity", 3), ("ReloadingDuration", 1f), ("AttackRate", 10f));
-        var weaponObject = new GameObject("Weapon");
-        var weapon = EngineHost.Load(weaponObject.AddComponent<Weapon>(), ("bulletPrefab", bulletPrefab), ("shootingPoint", weaponObject.transform),
-            ("shellParticles", weaponObject.AddComponent<ParticleSystem>()), ("flashParticles", weaponObject.AddComponent<ParticleSystem>()),
-            ("smokeParticles", weaponObject.AddComponent<ParticleSystem>()));
-        weapon.Init(data, new GameObject("Aim").transform);
+        var weapon = Weapon(Vector3.forward);
         var bullets = -1;
         weapon.BulletsAmountChanged += amount => bullets = amount;
 

@@ -19,7 +19,10 @@ namespace AI
         public AIMovement Movement => movement;
         public AIVision Vision => vision;
         public HealthStats HealthStats => healthStats;
-        protected override Quaternion LocalSpaceRotation => localSpaceRotation;
+        /// <summary>
+        /// The rotation stored by RotateTo while aiming; the body's rotation while walking.
+        /// </summary>
+        protected override Quaternion LocalSpaceRotation => IsAiming ? localSpaceRotation : base.LocalSpaceRotation;
 
         public event UnityAction<PlayerCharacter> EnemyDetected;
         public event UnityAction<Vector3> EnemyLost;

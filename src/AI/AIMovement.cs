@@ -91,8 +91,10 @@ namespace AI
 
         void MoveCharacter()
         {
-            // The agent's next position expressed in this object's local space.
-            character.MoveInput = transform.InverseTransformPoint(agent.nextPosition);
+            // The agent's next position expressed in this object's local space, on the ground plane:
+            // MoveInput.y is forward.
+            var localTarget = transform.InverseTransformPoint(agent.nextPosition);
+            character.MoveInput = new Vector2(localTarget.x, localTarget.z);
         }
 
         void ResetMoveInput()
