@@ -110,10 +110,10 @@ namespace UnityEngine
             this = normalized;
         }
 
-        /// <summary>Degrees from one vector to the other, positive counterclockwise.</summary>
+        /// <summary>Degrees from one vector to the other, positive counterclockwise; opposite vectors give +180.</summary>
         public static float SignedAngle(Vector2 from, Vector2 to)
         {
-            return Vector3.Angle(from, to) * MathF.Sign(from.x * to.y - from.y * to.x);
+            return Vector3.Angle(from, to) * (from.x * to.y - from.y * to.x >= 0 ? 1 : -1);
         }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
