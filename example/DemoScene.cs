@@ -56,7 +56,8 @@ public class DemoScene
         playerCollider.size = new Vector3(0.6f, 2, 0.6f);
         player.AddComponent<HitBox>();
         PlayerHealth = Add<HealthStats>(player, ("maxHealth", 300f), ("hitPrefab", EngineHost.CreatePrefab("Blood")));
-        Player = Character<PlayerCharacter>(player, 3f, PlayerHealth, 50f);
+        Player = Character<PlayerCharacter>(player, 3f, PlayerHealth, 50f, out var playerModel);
+        PlayerModel = playerModel;
         EngineHost.Load(Player, ("aimRaycastLayerMask", (LayerMask)1));
 
         var rig = Make("CameraRig", null, Vector3.zero);
@@ -81,7 +82,7 @@ public class DemoScene
         var healthBar = Make("HealthBar", enemy.transform, new Vector3(0, 2.3f, 0));
         EnemyHealth = Add<HealthStats>(enemy, ("maxHealth", 100f), ("hitPrefab", EngineHost.CreatePrefab("Blood")),
             ("bar", Add<Bar>(healthBar, ("fillImage", healthBar.AddComponent<Image>()))));
-        Enemy = Character<AICharacter>(enemy, 1.5f, EnemyHealth, 0f);
+        Enemy = Character<AICharacter>(enemy, 1.5f, EnemyHealth, 0f, out _);
         Add<AIVision>(enemy, ("defaultForwardVision", 8f), ("defaultSidewardVision", 5f), ("defaultBackwardVision", 3f),
             ("combatVisionMultiplier", 2f), ("visionPoint", Make("Eyes", enemy.transform, new Vector3(0, 1.6f, 0)).transform), ("player", Player));
         enemy.AddComponent<NavMeshAgent>();
@@ -110,6 +111,7 @@ public class DemoScene
     public WeaponData Rifle { get; }
     public PlayerCharacter Player { get; }
     public HealthStats PlayerHealth { get; }
+    public CharacterModel PlayerModel { get; }
     public CameraController Camera { get; }
     public TMP_Text Counter { get; }
     public TMP_Text WeaponName { get; }
@@ -166,12 +168,12 @@ public class DemoScene
         Add<HitBox>(gameObject, ("damageMultiplier", damageMultiplier));
     }
 
-    T Character<T>(GameObject body, float maxSpeed, HealthStats health, float aimTargetSmoothing) where T : Character
+    T Character<T>(GameObject body, float maxSpeed, HealthStats health, float aimTargetSmoothing, out CharacterModel characterModel) where T : Character
     {
         var animator = body.AddComponent<Animator>();
         var model = Make("Model", body.transform, Vector3.zero);
         var rightArmTarget = Make("RightArmTarget", model.transform, new Vector3(0.25f, 1.4f, 0.3f));
-        Add<CharacterModel>(model, ("animator", animator), ("weaponPoint", Make("WeaponPoint", rightArmTarget.transform, Vector3.zero).transform),
+        characterModel = Add<CharacterModel>(model, ("animator", animator), ("weaponPoint", Make("WeaponPoint", rightArmTarget.transform, Vector3.zero).transform),
             ("rightArmTarget", rightArmTarget.transform), ("rightArmConstraint", model.AddComponent<MultiAimConstraint>()),
             ("weaponAimTarget", Make("AimTarget", model.transform, new Vector3(0, 1.4f, 10)).transform),
             ("leftHand", Make("LeftHand", model.transform, new Vector3(-0.25f, 1.3f, 0.3f)).transform),
@@ -181,7 +183,7 @@ public class DemoScene
             ("leftArmReloadCurve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.2f, 1), new Keyframe(0.8f, 1), new Keyframe(1, 0))),
             ("weaponPositionTransitionSpeed", 10f), ("weaponAimTargetSmoothing", aimTargetSmoothing));
         return Add<T>(body, ("maxSpeed", maxSpeed), ("acceleration", 5f), ("weaponData", Rifle), ("animator", animator),
-            ("rigidbody", body.AddComponent<Rigidbody>()), ("weaponAimRig", body.AddComponent<Rig>()), ("model", model.GetComponent<CharacterModel>()),
+            ("rigidbody", body.AddComponent<Rigidbody>()), ("weaponAimRig", body.AddComponent<Rig>()), ("model", characterModel),
             ("healthStats", health));
     }
 

@@ -1,51 +1,73 @@
-using TMPro;
 using UnityEngine;
 using Xunit;
 
 public class HitTests
 {
     [Fact]
-    public void BulletFiredAtTargetBoardShowsItsDamagePerSecond()
+    public void BulletPushesABodyWithoutTargetAndLeavesADecalOrIsGoneAfterFiveSeconds()
     {
-        EngineHost.Reset();
-        var board = new GameObject("Board");
-        board.SetActive(false);
-        board.transform.position = new Vector3(0, 0, 5);
-        board.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.2f);
-        var text = board.AddComponent<TMP_Text>();
-        EngineHost.Load(board.AddComponent<TargetBoard>(), ("dpsText", text), ("hitPrefab", EngineHost.CreatePrefab("Hole")));
-        board.SetActive(true);
+        var scene = new DemoScene();
+        var crate = new GameObject("Crate");
+        crate.transform.position = new Vector3(0, 1, -5);
+        crate.AddComponent<BoxCollider>();
+        var body = crate.AddComponent<Rigidbody>();
+        Play.Shoot(scene, new Vector3(0, 1, -6), Vector3.forward);
+        var missed = Play.Shoot(scene, new Vector3(0, 1, -20), Vector3.back);
 
-        WeaponTests.Weapon(new Vector3(0, 0, 10)).TryAttack();
-        EngineHost.RunFrames(45);
-        Assert.Null(text.text);
-        EngineHost.RunFrames(10);
-        Assert.InRange(float.Parse(text.text), 9.5f, 10.5f);
+        EngineHost.RunFrames(1);
+        Assert.True(body.velocity.z > 0);
+        Assert.Equal(1, crate.transform.childCount);
+        EngineHost.RunFrames(240);
+        Assert.False(missed == null);
+        EngineHost.RunFrames(20);
+        Assert.True(missed == null);
     }
 
     [Fact]
     public void HitBoxMultipliesTheDamageAndAColliderWithoutOneTakesNone()
     {
-        EngineHost.Reset();
-        var body = new GameObject("Enemy");
-        body.SetActive(false);
-        body.AddComponent<Rigidbody>();
-        var health = EngineHost.Load(body.AddComponent<HealthStats>(), ("maxHealth", 100f), ("hitPrefab", EngineHost.CreatePrefab("Blood")));
-        var head = new GameObject("Head");
-        head.transform.parent = body.transform;
-        head.transform.localPosition = new Vector3(0, 0, 2);
-        head.AddComponent<BoxCollider>();
-        EngineHost.Load(head.AddComponent<HitBox>(), ("damageMultiplier", 2f));
-        var shield = new GameObject("Shield");
-        shield.transform.parent = body.transform;
-        shield.transform.localPosition = new Vector3(3, 0, 2);
-        shield.AddComponent<BoxCollider>();
-        body.SetActive(true);
-        var bullet = WeaponTests.BulletPrefab();
+        var scene = new DemoScene();
+        var backpack = new GameObject("Backpack");
+        backpack.transform.parent = scene.Enemy.transform;
+        backpack.transform.localPosition = new Vector3(0, 1, -0.7f);
+        backpack.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.2f);
 
-        Object.Instantiate(bullet, Vector3.zero, Quaternion.identity).GetComponent<Bullet>().Damage = 10;
-        Object.Instantiate(bullet, new Vector3(3, 0, 0), Quaternion.identity).GetComponent<Bullet>().Damage = 10;
-        EngineHost.RunFrames(20);
-        Assert.Equal(80, health.Health);
+        Play.Shoot(scene, new Vector3(24, 1.8f, -3), Vector3.forward);
+        Play.Shoot(scene, new Vector3(24, 1, -3), Vector3.forward);
+        EngineHost.RunFrames(3);
+        Assert.Equal(80, scene.EnemyHealth.Health);
+    }
+
+    [Fact]
+    public void BulletFiredAtTheTargetBoardShowsItsDamagePerSecond()
+    {
+        var scene = new DemoScene();
+        scene.PlayerModel.Weapon.TryAttack();
+        EngineHost.RunFrames(45);
+        Assert.Null(scene.BoardText.text);
+        EngineHost.RunFrames(10);
+        Assert.InRange(float.Parse(scene.BoardText.text), 9.5f, 10.5f);
+    }
+
+    [Fact]
+    public void DeathComesOnceDisablesTheCharacterAndRemovesItAfterTenSeconds()
+    {
+        var scene = new DemoScene();
+        var deaths = 0;
+        scene.EnemyHealth.OnDeath.AddListener(() => deaths++);
+        for (var shot = 0; shot < 6; shot++)
+        {
+            Play.Shoot(scene, new Vector3(23.9f + shot * 0.06f, 1.8f, -3), Vector3.forward);
+        }
+        EngineHost.RunFrames(3);
+
+        Assert.Equal(1, deaths);
+        Assert.False(scene.Enemy.enabled);
+        Assert.True(scene.Enemy.GetComponent<Animator>().GetBool("Dead"));
+        Assert.False(Physics.Raycast(new Vector3(24, 1, -3), Vector3.forward, out _, 10, 1));
+        EngineHost.RunFrames(493);
+        Assert.False(scene.Enemy == null);
+        EngineHost.RunFrames(10);
+        Assert.True(scene.Enemy == null);
     }
 }
