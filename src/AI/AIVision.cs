@@ -6,10 +6,6 @@ using UnityEngine.Events;
     namespace AI
 {
     /// <summary>
-    /// Tracks whether the single assigned player is visible, using a separate ray length per side
-    /// of the enemy.
-    /// </summary>
-    /// <summary>
     /// The side of the enemy a position lies on, or none when it lies beyond that side's range.
     /// </summary>
     public enum VisionArea
@@ -21,6 +17,10 @@ using UnityEngine.Events;
         none
     }
 
+    /// <summary>
+    /// Tracks whether the single assigned player is visible, using a separate ray length per side
+    /// of the enemy.
+    /// </summary>
     [RequireComponent(typeof(AICharacter))]
     public class AIVision : MonoBehaviour
     {
@@ -36,8 +36,8 @@ using UnityEngine.Events;
         [SerializeField] private PlayerCharacter player;
 
         /// <summary>
-        /// These stay at zero until ApplyCombatVision or ResetCombatVision is called, so Raycast
-        /// gets zero length before then.
+        /// These stay at zero until ApplyCombatVision or ResetCombatVision is called, so every
+        /// position is in none and no ray is cast before then.
         /// </summary>
         private float forwardVisionRange;
         private float sidewardVisionRange;
