@@ -14,6 +14,8 @@ public class Bullet : MonoBehaviour
 
     private void Start()
     {
+        // Set first, so the handlers of a hit at once below read where the bullet was fired from.
+        StartPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
         RaycastHit hit;
         // Casts forward over the bullet's own collider length so a target already overlapping the
         // spawn point is hit at once instead of being skipped.
@@ -23,7 +25,6 @@ public class Bullet : MonoBehaviour
         }
         else
         {
-            StartPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
             // A bullet that never hits anything is removed after five seconds.
             Destroy(gameObject, 5f);
         }

@@ -28,6 +28,11 @@ public class CameraController : MonoBehaviour
         // The last camera to wake becomes the shared instance used by the player character.
         Instance = this;
         TargetRotationEuler = center.rotation.eulerAngles;
+        // eulerAngles reads a pitch of -5 degrees as 355; the pitch clamp works in -180..180.
+        if (TargetRotationEuler.x > 180)
+        {
+            TargetRotationEuler -= new Vector3(360, 0, 0);
+        }
         SetDefaultState();
 
         Cursor.lockState = CursorLockMode.Locked;

@@ -17,7 +17,7 @@ public class PlayerCharacter : Character
         Weapon.ReloadingStarted += BattleUI.Instance.SetWeaponReloading;
     }
 
-    private void OnDisable()
+    private void OnDestroy()
     {
         Weapon.BulletsAmountChanged -= BattleUI.Instance.SetBulletsAmount;
         Weapon.ReloadingStarted -= BattleUI.Instance.SetWeaponReloading;

@@ -44,12 +44,13 @@ public class WeightedList<T> : IEnumerable<WeightedList<T>.Item>
             weightsSum += item.Weight;
         }
 
-        // The int Random.Range excludes max, so draws lie in 0..weightsSum inclusive.
-        int random = randomGenerator(0, weightsSum + 1);
+        // The int Random.Range excludes max, so draws lie in 0..weightsSum - 1 and each item takes
+        // as many draws as its weight.
+        int random = randomGenerator(0, weightsSum);
 
         for (int i = 0; i < list.Count; i++)
         {
-            if (random <= list[i].Weight)
+            if (random < list[i].Weight)
             {
                 return i;
             }

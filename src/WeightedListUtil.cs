@@ -10,12 +10,13 @@ public static class WeightedListUtil
         // weights is enumerated by Sum, by Count and once per ElementAt, so a lazy sequence must
         // yield the same values on every pass.
         int count = weights.Count();
-        int random = randomGenerator(0, weightsSum + 1);
+        // The max is exclusive, so each index takes as many draws as its weight.
+        int random = randomGenerator(0, weightsSum);
 
         for (int i = 0; i < count; i++)
         {
             int currentWeight = weights.ElementAt(i);
-            if (random <= currentWeight)
+            if (random < currentWeight)
             {
                 return i;
             }

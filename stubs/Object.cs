@@ -179,6 +179,11 @@ namespace UnityEngine
                 routine.done = true;
             }
         }
+
+        public void StopAllCoroutines()
+        {
+            EngineHost.coroutines.ForEach(coroutine => coroutine.done |= coroutine.owner == this);
+        }
     }
 
     public class ScriptableObject : Object

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using AI;
 using UnityEngine;
@@ -14,6 +16,17 @@ public class EnemyTests
         Assert.InRange(scene.Enemy.transform.position.x, 34f, 36f);
         EngineHost.RunFrames(400);
         Assert.InRange(scene.Enemy.transform.position.x, 24f, 26f);
+
+        // Followed to its end, with nothing to start the next move, the target is where it stops.
+        scene.Enemy.GetComponent<AIStateMachine>().Stop();
+        scene.Enemy.Movement.StartMovement(scene.Waypoints[1], true);
+        var standardError = Console.Error;
+        var errors = new StringWriter();
+        Console.SetError(errors);
+        EngineHost.RunFrames(300);
+        Console.SetError(standardError);
+        Assert.Equal("", errors.ToString());
+        Assert.InRange(scene.Enemy.transform.position.x, 29f, 31f);
     }
 
     /// <summary>The player put 4 units to the side of the enemy walking its way, then the frames run.</summary>
@@ -80,6 +93,21 @@ public class EnemyTests
         var searching = enemy.position.x;
         EngineHost.RunFrames(50);
         Assert.True(enemy.position.x < searching - 1);
+
+        // A shot from close by, hit as the bullet spawns, turns the enemy toward where it was fired.
+        scene = new DemoScene();
+        enemy = scene.Enemy.transform;
+        EngineHost.RunFrames(1);
+        Play.Shoot(scene, enemy.position + new Vector3(0, 1, 1), Vector3.back);
+        EngineHost.RunFrames(40);
+        Assert.True(enemy.forward.z > 0.5f, enemy.forward.ToString());
+        // Then one from behind, beyond its sight: it searches where that shot came from, not where
+        // the player is.
+        var from = enemy.position + new Vector3(0, 1, -12);
+        Play.Shoot(scene, from, Vector3.forward);
+        EngineHost.RunFrames(30);
+        Assert.Equal("TryFindEnemyState", scene.EnemyState);
+        Assert.Equal(from, scene.Enemy.LastSeenEnemyPosition);
     }
 
     [Fact]

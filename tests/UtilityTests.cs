@@ -22,6 +22,9 @@ public class UtilityTests
         Assert.InRange(heavy, 70, 95);
         Assert.InRange(customHeavy, 80, 98);
         Assert.InRange(utilHeavy, 70, 95);
+        // A zero weight is never drawn.
+        Assert.Equal("heavy", new WeightedList<string> { { 0, "never" }, { 1, "heavy" } }.GetRandomValue());
+        Assert.Equal(1, WeightedListUtil.GetRandomWeightIndex(new[] { 0, 1 }, Random.Range));
     }
 
     [Fact]
@@ -29,12 +32,13 @@ public class UtilityTests
     {
         var list = new WeightedList<string> { { 2, "a" }, { 0, "b" }, { 3, "c" } };
         (int, int) asked = default;
-        Assert.Equal(0, list.GetRandomWeightIndex((min, max) => { asked = (min, max); return 2; }));
-        Assert.Equal((0, 6), asked);
-        Assert.Equal("c", list.GetRandomValue((min, max) => 3));
+        Assert.Equal(0, list.GetRandomWeightIndex((min, max) => { asked = (min, max); return 1; }));
+        Assert.Equal((0, 5), asked);
+        Assert.Equal("c", list.GetRandomValue((min, max) => 2));
         Assert.Equal(-1, new WeightedList<string>().GetRandomWeightIndex((min, max) => 0));
 
         Assert.Equal(2, WeightedListUtil.GetRandomWeightIndex(new[] { 2, 0, 3 }, (min, max) => max - 1));
+        Assert.Equal(2, WeightedListUtil.GetRandomWeightIndex(new[] { 2, 0, 3 }, (min, max) => 2));
         Assert.Equal(-1, WeightedListUtil.GetRandomWeightIndex(new int[0], (min, max) => 0));
         Assert.Equal(1, WeightedListUtil.GetRandomWeightIndex(new[] { 1.5f, 0.5f }, (min, max) => max));
         Assert.Equal(0, WeightedListUtil.GetRandomWeightIndex(new[] { 1.5f, 0.5f }, (min, max) => 1.5f));

@@ -49,6 +49,7 @@ namespace AI
         public void StopMovement()
         {
             target = null;
+            isFollowingTarget = false;
             agent.isStopped = true;
             ResetMoveInput();
         }

@@ -66,8 +66,7 @@ using UnityEngine.Events;
         private void FixedUpdate()
         {
             
-            // Runs every physics step; a miss raises ObjectLost again on each step, even when the
-            // player was not in the list.
+            // Runs every physics step; a miss raises ObjectLost only when the player was in the list.
             if (CastRay(player.transform, out RaycastHit hitInfo))
                 TryAddVisibleObject(hitInfo);
             else
@@ -134,8 +133,8 @@ using UnityEngine.Events;
 
         private void RemoveUnvisibleObject()
         {
-            objectsInVisionRange.Remove(player);
-            ObjectLost?.Invoke(player);
+            if (objectsInVisionRange.Remove(player))
+                ObjectLost?.Invoke(player);
         }
 
         private bool CastRay(Transform target, out RaycastHit hitInfo)

@@ -27,6 +27,9 @@ namespace AI
 
         void OnDisable()
         {
+            // Disabling does not stop coroutines, and an earlier Aim must not end a later entry's
+            // delay.
+            StopAllCoroutines();
             character.StopAiming();
         }
 

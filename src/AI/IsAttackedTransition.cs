@@ -20,9 +20,9 @@ namespace AI
 
         private void OnCharacterHitted(Bullet bullet)
         {
-            // Each hit adds another handler that turns toward that bullet's start position when
-            // the character reports an attack from out of vision.
-            character.OnAttackedFromOutOfVision += delegate
+            // Each hit sets the handler that turns toward that bullet's start position when the
+            // character reports an attack from out of vision.
+            character.OnAttackedFromOutOfVision = delegate
             {
                 character.LookAt(bullet.StartPosition);
             };
