@@ -197,7 +197,7 @@ namespace UnityEngine
                         {
                             Send(behaviour, "OnDisable");
                         }
-                        coroutines.ForEach(c => c.done |= c.owner == behaviour);
+                        behaviour.StopAllCoroutines();
                     }
                     else
                     {
@@ -229,7 +229,7 @@ namespace UnityEngine
                 {
                     Send(behaviour, "OnDisable");
                 }
-                coroutines.ForEach(c => c.done |= c.owner == component);
+                (component as MonoBehaviour)?.StopAllCoroutines();
                 component.gameObject.components.Remove(component);
                 component.destroyed = true;
                 return;
