@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using AI;
 using UnityEngine;
@@ -20,12 +18,7 @@ public class EnemyTests
         // Followed to its end, with nothing to start the next move, the target is where it stops.
         scene.Enemy.GetComponent<AIStateMachine>().Stop();
         scene.Enemy.Movement.StartMovement(scene.Waypoints[1], true);
-        var standardError = Console.Error;
-        var errors = new StringWriter();
-        Console.SetError(errors);
-        EngineHost.RunFrames(300);
-        Console.SetError(standardError);
-        Assert.Equal("", errors.ToString());
+        Assert.Equal("", Play.Errors(() => EngineHost.RunFrames(300)));
         Assert.InRange(scene.Enemy.transform.position.x, 29f, 31f);
     }
 

@@ -22,6 +22,17 @@ static class Play
         EngineHost.Axes.Clear();
     }
 
+    /// <summary>What the frames that run write to the error output, where the stand-in logs the scripts' exceptions.</summary>
+    public static string Errors(System.Action run)
+    {
+        var standardError = System.Console.Error;
+        var errors = new System.IO.StringWriter();
+        System.Console.SetError(errors);
+        run();
+        System.Console.SetError(standardError);
+        return errors.ToString();
+    }
+
     /// <summary>A bullet of the scene's prefab, spawned as a weapon spawns it.</summary>
     public static Bullet Shoot(DemoScene scene, Vector3 from, Vector3 direction)
     {

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Animations.Rigging;
 using Xunit;
@@ -78,13 +76,9 @@ public class PlayerTests
         Play.Frames(1, KeyCode.Mouse1, KeyCode.Mouse0);
         Assert.Equal("29/30", scene.Counter.text);
 
-        var standardError = Console.Error;
-        var errors = new StringWriter();
-        Console.SetError(errors);
-        Play.Frames(20, KeyCode.R);
-        Console.SetError(standardError);
+        var errors = Play.Errors(() => Play.Frames(20, KeyCode.R));
         Assert.Equal("...", scene.Counter.text);
-        Assert.Equal("", errors.ToString());
+        Assert.Equal("", errors);
     }
 
     [Fact]
