@@ -78,11 +78,11 @@ public class CameraController : MonoBehaviour
     {
         var mouseDelta = new Vector2(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"));
         mouseDelta *= mouseSensetivity;
-        var targetRecoil = TargetRotationEuler;
-        targetRecoil += new Vector3(-mouseDelta.y, mouseDelta.x, 0);
+        var targetEuler = TargetRotationEuler;
+        targetEuler += new Vector3(-mouseDelta.y, mouseDelta.x, 0);
         // Pitch is kept between -60 and 80 degrees; yaw is not limited.
-        targetRecoil.x = Mathf.Clamp(targetRecoil.x, -60, 80);
-        TargetRotationEuler = targetRecoil;
+        targetEuler.x = Mathf.Clamp(targetEuler.x, -60, 80);
+        TargetRotationEuler = targetEuler;
         TargetRotation = Quaternion.Euler(TargetRotationEuler);
     }
 

@@ -67,15 +67,15 @@ public class Character : MonoBehaviour
             transform.forward = deltaPosition;
         }
 
-        var inverseMovingDiraction = new Vector3(CurrentSpeed.x, 0, CurrentSpeed.y);
-        inverseMovingDiraction = Quaternion.Inverse(LocalSpaceRotation) * inverseMovingDiraction;
-        var analogicMovingDirection = new Vector2(inverseMovingDiraction.x, inverseMovingDiraction.z);
-        analogicMovingDirection.Normalize();
+        var inverseMovingDirection = new Vector3(CurrentSpeed.x, 0, CurrentSpeed.y);
+        inverseMovingDirection = Quaternion.Inverse(LocalSpaceRotation) * inverseMovingDirection;
+        var localMovingDirection = new Vector2(inverseMovingDirection.x, inverseMovingDirection.z);
+        localMovingDirection.Normalize();
 
         animator.SetBool("Moving", moving);
         animator.SetFloat("Speed", CurrentSpeed.magnitude / maxSpeed);
-        animator.SetFloat("MoveX", analogicMovingDirection.x);
-        animator.SetFloat("MoveY", analogicMovingDirection.y);
+        animator.SetFloat("MoveX", localMovingDirection.x);
+        animator.SetFloat("MoveY", localMovingDirection.y);
     }
 
     private void AimUpdate()

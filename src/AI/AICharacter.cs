@@ -105,11 +105,11 @@ namespace AI
             }
         }
 
-        void OnLostObject(Character lostedObject)
+        void OnLostObject(Character lostObject)
         {
-            if (lostedObject.GetType() == typeof(PlayerCharacter))
+            if (lostObject.GetType() == typeof(PlayerCharacter))
             {
-                Vector3 lostPosition = ((PlayerCharacter)lostedObject).transform.position;
+                Vector3 lostPosition = ((PlayerCharacter)lostObject).transform.position;
                 LastSeenEnemyPosition = lostPosition;
                 EnemyLost?.Invoke(lostPosition);
                 // LastSeenEnemyPosition is kept after the target is cleared.
