@@ -15,11 +15,11 @@ public class Bullet : MonoBehaviour
     private void Start()
     {
         // Set first, so the handlers of a hit at once below read where the bullet was fired from.
-        StartPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+        StartPosition = transform.position;
         RaycastHit hit;
         // Casts forward over the bullet's own collider length so a target already overlapping the
         // spawn point is hit at once instead of being skipped.
-        if (Physics.Raycast(rigidbody.position, transform.forward, out hit, collider.size.z, (int)layerMask, QueryTriggerInteraction.Collide))
+        if (Physics.Raycast(rigidbody.position, transform.forward, out hit, collider.size.z, layerMask, QueryTriggerInteraction.Collide))
         {
             OnHit(hit.point, hit.normal, hit.collider);
         }
@@ -73,7 +73,7 @@ public class Bullet : MonoBehaviour
         var lossyScale = decal.transform.lossyScale;
         // Squares local scale over lossy scale on each axis; under a parent of scale 2 a local 1
         // becomes 1*1/2 = 0.5.
-        decal.transform.localScale = new Vector3(localScale.x * localScale.x / (lossyScale.x), localScale.y * localScale.y / (lossyScale.y), localScale.z * localScale.z / (lossyScale.z));
+        decal.transform.localScale = new Vector3(localScale.x * localScale.x / lossyScale.x, localScale.y * localScale.y / lossyScale.y, localScale.z * localScale.z / lossyScale.z);
         decal.transform.forward = -hit.Normal;
 
         Destroy(decal, 10f);

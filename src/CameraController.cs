@@ -7,7 +7,7 @@ using UnityEngine;
 public class CameraController : MonoBehaviour
 {
     [SerializeField] private Vector2 mouseSensetivity = Vector2.one;
-    [SerializeField] private Vector3 targetOffset = Vector2.zero;
+    [SerializeField] private Vector3 targetOffset = Vector3.zero;
     [Space]
     [SerializeField] private Transform target;
     [SerializeField] private Transform center;

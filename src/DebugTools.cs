@@ -19,17 +19,14 @@ public class DebugTools
 
         foreach (var line in table)
         {
-            var i = 0;
-
             foreach (var el in line)
             {
                 sb.Append(el);
-                sb.Append(' ', Mathf.Max((cellWidth - el.Length), 0));
+                sb.Append(' ', Mathf.Max(cellWidth - el.Length, 0));
 
                 sb.Append(' ');
                 sb.Append(separator);
                 sb.Append(' ');
-                i++;
             }
             sb.AppendLine();
         }

@@ -73,6 +73,6 @@ public class PlayerCharacter : Character
 
         // Runs after base aiming so the aim target follows the point under the camera center for
         // the next frames.
-        model.SetAimTarget(CameraController.Instance.RaycastFromCamera(10f, (int)aimRaycastLayerMask));
+        model.SetAimTarget(CameraController.Instance.RaycastFromCamera(10f, aimRaycastLayerMask));
     }
 }

@@ -8,7 +8,6 @@ public static class TransformExtensions
     /// </summary>
     public static Transform ModifyPosition(this Transform transform, Func<Vector3, Vector3> func)
     {
-        var position = transform.position;
         transform.position = func(transform.position);
         return transform;
     }

@@ -88,8 +88,7 @@ namespace AI
 
         public void LookAt(Vector3 position)
         {
-            Quaternion rotation = Quaternion.LookRotation(position - transform.position);
-            transform.rotation = rotation;
+            transform.rotation = Quaternion.LookRotation(position - transform.position);
         }
 
         void OnSeeObject(Character visibleObject)
@@ -109,7 +108,7 @@ namespace AI
         {
             if (lostObject.GetType() == typeof(PlayerCharacter))
             {
-                Vector3 lostPosition = ((PlayerCharacter)lostObject).transform.position;
+                Vector3 lostPosition = lostObject.transform.position;
                 LastSeenEnemyPosition = lostPosition;
                 EnemyLost?.Invoke(lostPosition);
                 // LastSeenEnemyPosition is kept after the target is cleared.

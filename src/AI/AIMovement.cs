@@ -77,7 +77,7 @@ namespace AI
 
             if (isFollowingTarget)
             {
-                agent.destination = target.transform.position;
+                agent.destination = target.position;
                 // Within stoppingDistance the input is zeroed instead of stopping, so following
                 // resumes when the target moves away.
                 if (agent.remainingDistance <= stoppingDistance)
@@ -100,7 +100,7 @@ namespace AI
 
         void ResetMoveInput()
         {
-            character.MoveInput = Vector3.zero;
+            character.MoveInput = Vector2.zero;
             // Zeroed velocity keeps the agent from drifting ahead of the stopped character.
             agent.velocity = Vector3.zero;
         }

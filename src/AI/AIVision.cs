@@ -95,7 +95,7 @@ using UnityEngine.Events;
         public VisionArea GetSideRelativeToAI(Vector3 targetPosition)
         {
             targetPosition = new Vector3(targetPosition.x, 0, targetPosition.z);
-            Vector3 targetDirection = (targetPosition) - (new Vector3(visionPoint.transform.position.x, 0, visionPoint.transform.position.z));
+            Vector3 targetDirection = targetPosition - new Vector3(visionPoint.position.x, 0, visionPoint.position.z);
 
             // Checks run in the order Front, Back, Left, each within 45 degrees; anything else,
             // including exactly 45 degrees, is Right. Left and Right share the sideward range.
@@ -139,7 +139,7 @@ using UnityEngine.Events;
 
         private bool CastRay(Transform target, out RaycastHit hitInfo)
         {
-            var side = GetSideRelativeToAI(target.transform.position);
+            var side = GetSideRelativeToAI(target.position);
             // A player beyond the range of its side is not seen, and no ray is cast.
             if (side == VisionArea.none)
             {
@@ -148,7 +148,7 @@ using UnityEngine.Events;
             }
             // Aims half a unit above the player's pivot, for example a pivot at height 0 gives an
             // aim point at 0.5.
-            var direction = Vector3.Normalize(new Vector3(player.transform.position.x, player.transform.position.y + 0.5f, player.transform.position.z) - visionPoint.transform.position);
+            var direction = Vector3.Normalize(new Vector3(player.transform.position.x, player.transform.position.y + 0.5f, player.transform.position.z) - visionPoint.position);
 
             if (side == VisionArea.Front)
                 return Physics.Raycast(visionPoint.position, direction, out hitInfo, forwardVisionRange, layerMask);

@@ -18,7 +18,7 @@ using UnityEngine;
         private void OnDisable()
         {
             // Destroyed after a one second delay rather than at once.
-            Destroy(target.gameObject, 1f);
+            Destroy(target, 1f);
         }
     }
 }
