@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -37,32 +38,9 @@ public class WeightedList<T> : IEnumerable<WeightedList<T>.Item>
 
     public int GetRandomWeightIndex(Func<int, int, int> randomGenerator)
     {
-        int weightsSum = 0;
-
-        foreach (var item in list)
-        {
-            weightsSum += item.Weight;
-        }
-
-        // The int Random.Range excludes max, so draws lie in 0..weightsSum - 1 and each item takes
-        // as many draws as its weight.
-        int random = randomGenerator(0, weightsSum);
-
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (random < list[i].Weight)
-            {
-                return i;
-            }
-            else
-            {
-                random -= list[i].Weight;
-            }
-        }
-
-        // Returned when nothing matches, for example with an empty list. GetRandomValue then
+        // Gives -1 when nothing matches, for example with an empty list. GetRandomValue then
         // indexes with -1 and throws.
-        return -1;
+        return WeightedListUtil.GetRandomWeightIndex(list.Select(item => item.Weight), randomGenerator);
     }
 
     public void Add(int weight, T value)
